@@ -298,6 +298,9 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 		// User defined method which unsubscribes the dispense global state and equipments signals.
 		private void UnSubscribe()
 		{
+			// ReadyChanged is detached whether or not the screen was subscribed, so a screen that
+			// was never ready gets no ReadyChanged after it is closed.
+			_dispenseSystem.ReadyChanged -= new System.EventHandler(_dispenseSystem_ReadyChanged);
 			if (_isSubscribing)
 			{
 				// Removing a newly built delegate works because delegate equality compares target
@@ -305,9 +308,6 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 				_dispenseSystem.GlobalState.OperatingModeChanged -= new System.EventHandler(on_OperatingModeChanged);
 				_dispenseSystem.GlobalState.ExecutionStatusChanged -= new System.EventHandler(on_ExecutionStatusChanged);
 				_dispenseSystem.GlobalState.SimulatedChanged -= new System.EventHandler(on_SimulatedChanged);
-				// ReadyChanged is detached only here, so a screen that was never subscribed keeps
-				// its ReadyChanged handler.
-				_dispenseSystem.ReadyChanged -= new System.EventHandler(_dispenseSystem_ReadyChanged);
 
 				foreach (Equipment equipment in _dispenseSystem.Equipments)
 				{
