@@ -118,7 +118,9 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 				try
 				{
 					// InitializeComponent runs here as well as in the constructor, so controls and
-					// menu items are created again and added to MainPanel once more.
+					// menu items are created again; the first ones are taken out of MainPanel so
+					// they do not cover the new ones.
+					MainPanel.Controls.Clear();
 					InitializeComponent();
 					Subscribe();
 					DisplaySignals();

@@ -1,0 +1,151 @@
+using System.Drawing;
+using System.Windows.Forms;
+using DRAVEVIO.Robotics.Processes.Dispense;
+using DRAVEVIO.Robotics.Tps.Controls;
+using DRAVEVIO.Robotics.Tps.Windows.Forms;
+using Xunit;
+using PictureBox = DRAVEVIO.Robotics.Tps.Windows.Forms.PictureBox;
+
+public class LiveValueTests
+{
+	[Fact]
+	public void SelectedEquipmentsChangesShowAndOtherEquipmentsDoNot()
+	{
+		using (Pendant pendant = new Pendant())
+		{
+			AnalogMeter f1 = pendant.Get<AnalogMeter>("_dispenseFlow._voltMeterF1");
+			AnalogMeter f2 = pendant.Get<AnalogMeter>("_dispenseFlow._voltMeterF2");
+			pendant.Plant("aoEq1_F1", 60);
+			pendant.Plant("aoEq1_F2", 20);
+			Assert.Equal(new object[] { 60.0, "60", 20.0 }, new object[] { f1.Value, pendant.Get<Control>("_dispenseFlow._btnFlow1").Text, f2.Value });
+			// A change of 3 or less is not shown.
+			pendant.Plant("aoEq1_F1", 63);
+			Assert.Equal(60.0, f1.Value);
+
+			pendant.Plant("doEq1_Gun2", 1);
+			pendant.Plant("diEq1_Err", 1);
+			pendant.Plant("diEq1_Spd", 0);
+			pendant.Plant("doEq1_Active", 0);
+			AssertLights(pendant, "DPdigital_1_button_up.png", "DPdigital_1_red_button_up.png", "DPdigital_0_button_up.png", "DPdigital_0_button_up.png");
+
+			pendant.Plant("aoEq2_F1", 10);
+			pendant.Plant("doEq2_Gun2", 0);
+			pendant.Plant("diEq2_Err", 0);
+			pendant.Plant("diEq2_Spd", 1);
+			pendant.Plant("doEq2_Active", 1);
+			Assert.Equal(60.0, f1.Value);
+			AssertLights(pendant, "DPdigital_1_button_up.png", "DPdigital_1_red_button_up.png", "DPdigital_0_button_up.png", "DPdigital_0_button_up.png");
+		}
+	}
+
+	private static void AssertLights(Pendant pendant, string gun2, string error, string overSpeed, string active)
+	{
+		Assert.Equal(
+			new Image[] { pendant.Rm.GetImage(gun2), pendant.Rm.GetImage(error), pendant.Rm.GetImage(overSpeed), pendant.Rm.GetImage(active) },
+			new Image[] {
+				pendant.Get<TpsCtrlPicButtonEx>("_dispenseGun._butGun2").UpImage,
+				pendant.Get<TpsCtrlPicButtonEx>("_dispenseStatusSignals._btnError").UpImage,
+				pendant.Get<TpsCtrlPicButtonEx>("_dispenseStatusSignals._btnOverSpeed").UpImage,
+				pendant.Get<TpsCtrlPicButtonEx>("_dispenseStatusSignals._btnActive").UpImage });
+	}
+
+	[Fact]
+	public void ChoosingAnotherEquipmentShowsItsLayoutAndFollowsIt()
+	{
+		using (Pendant pendant = new Pendant())
+		{
+			Menu.MenuItemCollection equipments = pendant.View.Menu.MenuItems[0].MenuItems;
+			Control guns = pendant.Get<Control>("_dispenseGun._groupBox");
+			AnalogMeter f1 = pendant.Get<AnalogMeter>("_dispenseFlow._voltMeterF1");
+			Control[] flow2 = { pendant.Get<Control>("_dispenseFlow._voltMeterF2"), pendant.Get<Control>("_dispenseFlow._btnFlow2") };
+
+			equipments[1].PerformClick();
+			Assert.Equal("Glue station 2", pendant.Get<TpsLabel>("_lblEquipmentValue").Text);
+			Assert.Equal(new bool[] { false, true }, new bool[] { equipments[0].Checked, equipments[1].Checked });
+			// Fewer guns after more.
+			Assert.Equal(new int[] { 2, 2 }, new int[] { Pendant.Count<TpsLabel>(guns), Pendant.Count<TpsCtrlPicButtonEx>(guns) });
+			// Flow 2 is hidden by the configuration.
+			Assert.Equal(new bool[] { true, false, false }, new bool[] { f1.Visible, flow2[0].Visible, flow2[1].Visible });
+			Assert.Equal(new object[] { "Glue", 120.0 }, new object[] { f1.Title, f1.Value });
+			AssertLightsOf(pendant, "DPdigital_0_button_up.png", "DPdigital_1_red_button_up.png");
+
+			pendant.Plant("aoEq2_F1", 200);
+			pendant.Plant("aoEq1_F1", 10);
+			Assert.Equal(200.0, f1.Value);
+
+			equipments[0].PerformClick();
+			Assert.Equal(new bool[] { true, false }, new bool[] { equipments[0].Checked, equipments[1].Checked });
+			Assert.Equal(4, Pendant.Count<TpsCtrlPicButtonEx>(guns));
+			Assert.Equal(new bool[] { true, true }, new bool[] { flow2[0].Visible, flow2[1].Visible });
+			Assert.Equal(new object[] { "Bead", 10.0 }, new object[] { f1.Title, f1.Value });
+			AssertLightsOf(pendant, "DPdigital_1_button_up.png", "DPdigital_0_button_up.png");
+		}
+	}
+
+	private static void AssertLightsOf(Pendant pendant, string gun1, string error)
+	{
+		Assert.Same(pendant.Rm.GetImage(gun1), pendant.Get<TpsCtrlPicButtonEx>("_dispenseGun._butGun1").UpImage);
+		Assert.Same(pendant.Rm.GetImage(error), pendant.Get<TpsCtrlPicButtonEx>("_dispenseStatusSignals._btnError").UpImage);
+	}
+
+	[Fact]
+	public void ModeAndProgramSignalsSwitchTheAppearanceWithCurrentValues()
+	{
+		using (Pendant pendant = new Pendant())
+		{
+			Control guns = pendant.Get<Control>("_dispenseGun._groupBox");
+			Control status = pendant.Get<Control>("_dispenseStatusSignals._groupBox");
+			Control label = pendant.Get<Control>("_dispenseFlow._tbox1");
+			Control button = pendant.Get<Control>("_dispenseFlow._btnFlow1");
+
+			pendant.Plant("soAutoOn", 1);
+			Assert.Equal(new int[] { 4, 0, 3, 0 }, new int[] { Pendant.Count<PictureBox>(guns), Pendant.Count<TpsCtrlPicButtonEx>(guns), Pendant.Count<PictureBox>(status), Pendant.Count<TpsCtrlPicButtonEx>(status) });
+			Assert.Equal(new object[] { true, false, "40" }, new object[] { label.Visible, button.Visible, label.Text });
+			Assert.Same(pendant.Rm.GetImage("DPdigital_1_red.png"), pendant.Get<PictureBox>("_dispenseStatusSignals._overSpeed").Image);
+
+			pendant.Plant("doEq1_Gun2", 1);
+			pendant.Plant("soAutoOn", 0);
+			Assert.Equal(new int[] { 0, 4, 0, 3 }, new int[] { Pendant.Count<PictureBox>(guns), Pendant.Count<TpsCtrlPicButtonEx>(guns), Pendant.Count<PictureBox>(status), Pendant.Count<TpsCtrlPicButtonEx>(status) });
+			Assert.Equal(new object[] { false, true, "40" }, new object[] { label.Visible, button.Visible, button.Text });
+			Assert.Same(pendant.Rm.GetImage("DPdigital_1_button_up.png"), pendant.Get<TpsCtrlPicButtonEx>("_dispenseGun._butGun2").UpImage);
+
+			pendant.Plant("soCycleOn", 1);
+			Assert.Equal(new int[] { 4, 3 }, new int[] { Pendant.Count<PictureBox>(guns), Pendant.Count<PictureBox>(status) });
+		}
+	}
+
+	[Fact]
+	public void DryRunSignalShowsAndHidesThePicture()
+	{
+		using (Pendant pendant = new Pendant())
+		{
+			Control picture = pendant.Get<Control>("_picDPdrymode");
+			Assert.False(picture.Visible);
+			pendant.Plant("doDryRun", 1);
+			Assert.True(picture.Visible);
+			pendant.Plant("doDryRun", 0);
+			Assert.False(picture.Visible);
+		}
+	}
+
+	[Fact]
+	public void LateReadinessShowsTheRebuiltScreenLive()
+	{
+		using (Pendant pendant = new Pendant("doDispReady 0 1 0"))
+		{
+			Control firstFlow = pendant.Get<Control>("_dispenseFlow");
+			Assert.Equal(4, Pendant.Count<TpsLabel>(pendant.Get<Control>("_dispenseGun._groupBox")));
+			pendant.Plant("aoEq1_F1", 80);
+			Assert.Equal(40.0, pendant.Get<AnalogMeter>("_dispenseFlow._voltMeterF1").Value);
+
+			pendant.Plant("doDispReady", 1);
+			Control flow = pendant.Get<Control>("_dispenseFlow");
+			Assert.NotSame(firstFlow, flow);
+			Assert.Same(flow, flow.Parent.GetChildAtPoint(new Point(flow.Left + 10, flow.Top + 10)));
+			AnalogMeter f1 = pendant.Get<AnalogMeter>("_dispenseFlow._voltMeterF1");
+			Assert.Equal(80.0, f1.Value);
+			pendant.Plant("aoEq1_F1", 20);
+			Assert.Equal(20.0, f1.Value);
+		}
+	}
+}
