@@ -75,7 +75,7 @@ public class LiveValueTests
 
 			equipments[0].PerformClick();
 			Assert.Equal(new bool[] { true, false }, new bool[] { equipments[0].Checked, equipments[1].Checked });
-			Assert.Equal(4, Pendant.Count<TpsCtrlPicButtonEx>(guns));
+			Assert.Equal(5, Pendant.Count<TpsCtrlPicButtonEx>(guns));
 			Assert.Equal(new bool[] { true, true }, new bool[] { flow2[0].Visible, flow2[1].Visible });
 			Assert.Equal(new object[] { "Bead", 10.0 }, new object[] { f1.Title, f1.Value });
 			AssertLightsOf(pendant, "DPdigital_1_button_up.png", "DPdigital_0_button_up.png");
@@ -99,18 +99,18 @@ public class LiveValueTests
 			Control button = pendant.Get<Control>("_dispenseFlow._btnFlow1");
 
 			pendant.Plant("soAutoOn", 1);
-			Assert.Equal(new int[] { 4, 0, 3, 0 }, new int[] { Pendant.Count<PictureBox>(guns), Pendant.Count<TpsCtrlPicButtonEx>(guns), Pendant.Count<PictureBox>(status), Pendant.Count<TpsCtrlPicButtonEx>(status) });
+			Assert.Equal(new int[] { 5, 0, 3, 0 }, new int[] { Pendant.Count<PictureBox>(guns), Pendant.Count<TpsCtrlPicButtonEx>(guns), Pendant.Count<PictureBox>(status), Pendant.Count<TpsCtrlPicButtonEx>(status) });
 			Assert.Equal(new object[] { true, false, "40" }, new object[] { label.Visible, button.Visible, label.Text });
 			Assert.Same(pendant.Rm.GetImage("DPdigital_1_red.png"), pendant.Get<PictureBox>("_dispenseStatusSignals._overSpeed").Image);
 
 			pendant.Plant("doEq1_Gun2", 1);
 			pendant.Plant("soAutoOn", 0);
-			Assert.Equal(new int[] { 0, 4, 0, 3 }, new int[] { Pendant.Count<PictureBox>(guns), Pendant.Count<TpsCtrlPicButtonEx>(guns), Pendant.Count<PictureBox>(status), Pendant.Count<TpsCtrlPicButtonEx>(status) });
+			Assert.Equal(new int[] { 0, 5, 0, 3 }, new int[] { Pendant.Count<PictureBox>(guns), Pendant.Count<TpsCtrlPicButtonEx>(guns), Pendant.Count<PictureBox>(status), Pendant.Count<TpsCtrlPicButtonEx>(status) });
 			Assert.Equal(new object[] { false, true, "40" }, new object[] { label.Visible, button.Visible, button.Text });
 			Assert.Same(pendant.Rm.GetImage("DPdigital_1_button_up.png"), pendant.Get<TpsCtrlPicButtonEx>("_dispenseGun._butGun2").UpImage);
 
 			pendant.Plant("soCycleOn", 1);
-			Assert.Equal(new int[] { 4, 3 }, new int[] { Pendant.Count<PictureBox>(guns), Pendant.Count<PictureBox>(status) });
+			Assert.Equal(new int[] { 5, 3 }, new int[] { Pendant.Count<PictureBox>(guns), Pendant.Count<PictureBox>(status) });
 		}
 	}
 
@@ -134,7 +134,7 @@ public class LiveValueTests
 		using (Pendant pendant = new Pendant("doDispReady 0 1 0"))
 		{
 			Control firstFlow = pendant.Get<Control>("_dispenseFlow");
-			Assert.Equal(4, Pendant.Count<TpsLabel>(pendant.Get<Control>("_dispenseGun._groupBox")));
+			Assert.Equal(5, Pendant.Count<TpsLabel>(pendant.Get<Control>("_dispenseGun._groupBox")));
 			pendant.Plant("aoEq1_F1", 80);
 			Assert.Equal(40.0, pendant.Get<AnalogMeter>("_dispenseFlow._voltMeterF1").Value);
 

@@ -20,9 +20,9 @@ public class ScreenTests
 			Assert.Equal("Sealer station 1", pendant.Get<TpsLabel>("_lblEquipmentValue").Text);
 
 			Control guns = pendant.Get<Control>("_dispenseGun._groupBox");
-			Assert.Equal(4, Pendant.Count<TpsLabel>(guns));
-			Assert.Equal(auto ? 4 : 0, Pendant.Count<PictureBox>(guns));
-			Assert.Equal(auto ? 0 : 4, Pendant.Count<TpsCtrlPicButtonEx>(guns));
+			Assert.Equal(5, Pendant.Count<TpsLabel>(guns));
+			Assert.Equal(auto ? 5 : 0, Pendant.Count<PictureBox>(guns));
+			Assert.Equal(auto ? 0 : 5, Pendant.Count<TpsCtrlPicButtonEx>(guns));
 			object gun1 = auto ? (object)pendant.Get<PictureBox>("_dispenseGun._imageGun1").Image : pendant.Get<TpsCtrlPicButtonEx>("_dispenseGun._butGun1").UpImage;
 			Assert.Same(pendant.Rm.GetImage(auto ? "DPdigital_1.png" : "DPdigital_1_button_up.png"), gun1);
 
