@@ -36,8 +36,10 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 			_signal.Write(newValue);
 		}
 
+		// A signal subscribed again is still subscribed once, so one UnSubscribe always ends it.
 		internal void Subscribe()
 		{
+			UnSubscribe();
 			_signal.Changed += new EventHandler(_signal_Changed);
 		}
 

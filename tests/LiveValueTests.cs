@@ -148,4 +148,17 @@ public class LiveValueTests
 			Assert.Equal(20.0, f1.Value);
 		}
 	}
+
+	[Fact]
+	public void EquipmentChosenBeforeReadinessIsLeftWhenAnotherIsChosen()
+	{
+		using (Pendant pendant = new Pendant("doDispReady 0 1 0"))
+		{
+			pendant.View.Menu.MenuItems[0].MenuItems[1].PerformClick();
+			pendant.Plant("doDispReady", 1);
+			pendant.View.Menu.MenuItems[0].MenuItems[0].PerformClick();
+			pendant.Plant("aoEq2_F1", 10);
+			Assert.Equal(40.0, pendant.Get<AnalogMeter>("_dispenseFlow._voltMeterF1").Value);
+		}
+	}
 }
