@@ -26,7 +26,8 @@ public class LiveValueTests
 			pendant.Plant("diEq1_Err", 1);
 			pendant.Plant("diEq1_Spd", 0);
 			pendant.Plant("doEq1_Active", 0);
-			AssertLights(pendant, "DPdigital_1_button_up.png", "DPdigital_1_red_button_up.png", "DPdigital_0_button_up.png", "DPdigital_0_button_up.png");
+			AssertButtons(pendant, "_dispenseGun._butGun2", "DPdigital_1_button_up.png", "_dispenseStatusSignals._btnError", "DPdigital_1_red_button_up.png",
+				"_dispenseStatusSignals._btnOverSpeed", "DPdigital_0_button_up.png", "_dispenseStatusSignals._btnActive", "DPdigital_0_button_up.png");
 
 			pendant.Plant("aoEq2_F1", 10);
 			pendant.Plant("doEq2_Gun2", 0);
@@ -34,19 +35,16 @@ public class LiveValueTests
 			pendant.Plant("diEq2_Spd", 1);
 			pendant.Plant("doEq2_Active", 1);
 			Assert.Equal(60.0, f1.Value);
-			AssertLights(pendant, "DPdigital_1_button_up.png", "DPdigital_1_red_button_up.png", "DPdigital_0_button_up.png", "DPdigital_0_button_up.png");
+			AssertButtons(pendant, "_dispenseGun._butGun2", "DPdigital_1_button_up.png", "_dispenseStatusSignals._btnError", "DPdigital_1_red_button_up.png",
+				"_dispenseStatusSignals._btnOverSpeed", "DPdigital_0_button_up.png", "_dispenseStatusSignals._btnActive", "DPdigital_0_button_up.png");
 		}
 	}
 
-	private static void AssertLights(Pendant pendant, string gun2, string error, string overSpeed, string active)
+	// Pairs of a button and the image it must show.
+	private static void AssertButtons(Pendant pendant, params string[] buttonsAndImages)
 	{
-		Assert.Equal(
-			new Image[] { pendant.Rm.GetImage(gun2), pendant.Rm.GetImage(error), pendant.Rm.GetImage(overSpeed), pendant.Rm.GetImage(active) },
-			new Image[] {
-				pendant.Get<TpsCtrlPicButtonEx>("_dispenseGun._butGun2").UpImage,
-				pendant.Get<TpsCtrlPicButtonEx>("_dispenseStatusSignals._btnError").UpImage,
-				pendant.Get<TpsCtrlPicButtonEx>("_dispenseStatusSignals._btnOverSpeed").UpImage,
-				pendant.Get<TpsCtrlPicButtonEx>("_dispenseStatusSignals._btnActive").UpImage });
+		for (int i = 0; i < buttonsAndImages.Length; i += 2)
+			Assert.Same(pendant.Rm.GetImage(buttonsAndImages[i + 1]), pendant.Get<TpsCtrlPicButtonEx>(buttonsAndImages[i]).UpImage);
 	}
 
 	[Fact]
@@ -67,7 +65,7 @@ public class LiveValueTests
 			// Flow 2 is hidden by the configuration.
 			Assert.Equal(new bool[] { true, false, false }, new bool[] { f1.Visible, flow2[0].Visible, flow2[1].Visible });
 			Assert.Equal(new object[] { "Glue", 120.0 }, new object[] { f1.Title, f1.Value });
-			AssertLightsOf(pendant, "DPdigital_0_button_up.png", "DPdigital_1_red_button_up.png");
+			AssertButtons(pendant, "_dispenseGun._butGun1", "DPdigital_0_button_up.png", "_dispenseStatusSignals._btnError", "DPdigital_1_red_button_up.png");
 
 			pendant.Plant("aoEq2_F1", 200);
 			pendant.Plant("aoEq1_F1", 10);
@@ -78,14 +76,8 @@ public class LiveValueTests
 			Assert.Equal(5, Pendant.Count<TpsCtrlPicButtonEx>(guns));
 			Assert.Equal(new bool[] { true, true }, new bool[] { flow2[0].Visible, flow2[1].Visible });
 			Assert.Equal(new object[] { "Bead", 10.0 }, new object[] { f1.Title, f1.Value });
-			AssertLightsOf(pendant, "DPdigital_1_button_up.png", "DPdigital_0_button_up.png");
+			AssertButtons(pendant, "_dispenseGun._butGun1", "DPdigital_1_button_up.png", "_dispenseStatusSignals._btnError", "DPdigital_0_button_up.png");
 		}
-	}
-
-	private static void AssertLightsOf(Pendant pendant, string gun1, string error)
-	{
-		Assert.Same(pendant.Rm.GetImage(gun1), pendant.Get<TpsCtrlPicButtonEx>("_dispenseGun._butGun1").UpImage);
-		Assert.Same(pendant.Rm.GetImage(error), pendant.Get<TpsCtrlPicButtonEx>("_dispenseStatusSignals._btnError").UpImage);
 	}
 
 	[Fact]
