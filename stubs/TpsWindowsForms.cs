@@ -132,6 +132,7 @@ namespace DRAVEVIO.Robotics.Tps.Controls
 			_limits.Visible = false;
 			Controls.Add(_limits);
 			string keys = "7894561230.";
+			// The last key added, ".", is the point key.
 			for (int i = 0; i < keys.Length; i++)
 			{
 				_point = AddKey(keys.Substring(i, 1), new Rectangle(5 + i % 3 * 45, 25 + i / 3 * 35, 40, 30), new EventHandler(Key_Click));
