@@ -197,9 +197,8 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
                string_size = e.Graphics.MeasureString(_title, _titleFont);
                e.Graphics.DrawString(_title, _titleFont, _solidBrushWhite, _centerPoint.X - string_size.Width / 2, titley);
                // Past half scale the quad's corner order is flipped so the four points still trace
-               // the needle without crossing itself. The test compares the offset level with the
-               // raw max, so it is only exactly mid-scale when min is 0.
-               if (level >= (_maxLevel / 2))
+               // the needle without crossing itself.
+               if (level >= ((_maxLevel - _minLevel) / 2))
                {
                    _pointArr[0].X = _centerPoint.X - 2;
                    _pointArr[0].Y = _centerPoint.Y - 2;

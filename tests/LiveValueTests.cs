@@ -48,6 +48,30 @@ public class LiveValueTests
 	}
 
 	[Fact]
+	public void NeedleInTheUpperHalfOfARaisedRangeIsDrawnFull()
+	{
+		using (Pendant pendant = new Pendant("aoEq1_F1 20 40 35"))
+		{
+			// 35 of 20..40 and 65 of 0..100 lie at about the same angle, so their needles match.
+			Assert.InRange(RedPixels(pendant.Get<Control>("_dispenseFlow._voltMeterF1")), RedPixels(pendant.Get<Control>("_dispenseFlow._voltMeterF2")) * 3 / 4, int.MaxValue);
+		}
+	}
+
+	private static int RedPixels(Control meter)
+	{
+		int count = 0;
+		using (Bitmap bitmap = new Bitmap(meter.Width, meter.Height))
+		{
+			meter.DrawToBitmap(bitmap, new Rectangle(Point.Empty, meter.Size));
+			for (int x = 0; x < bitmap.Width; x++)
+				for (int y = 0; y < bitmap.Height; y++)
+					if (bitmap.GetPixel(x, y).ToArgb() == Color.Red.ToArgb())
+						count++;
+		}
+		return count;
+	}
+
+	[Fact]
 	public void ChoosingAnotherEquipmentShowsItsLayoutAndFollowsIt()
 	{
 		using (Pendant pendant = new Pendant())
