@@ -310,7 +310,7 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 			{
 				// A message containing this controller code gets the access-denied box. Any other
 				// failure shows the full exception text.
-				if(ex.Message.LastIndexOf("0xc0048415") > 0)
+				if(ex.Message.LastIndexOf("0xc0048415") >= 0)
 				{
 					GTPUMessageBox.Show(Parent.Parent, null, this._tpsRm.GetString("VIEWUAS_TXT_ACCDENIEDMSG"), this._tpsRm.GetString("VIEWFPSYS_TXT_UASVIEWLEVEL"), System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxButtons.OK);	
 				}
@@ -534,7 +534,6 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 		internal void ShowGunValues()
 		{
 			UpdateNoOfGuns();
-			AddLabelsImagesButtons();
 			UpdateGunValues();
 		}
 

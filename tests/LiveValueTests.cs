@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 using DRAVEVIO.Robotics.Processes.Dispense;
@@ -98,6 +99,7 @@ public class LiveValueTests
 			equipments[0].PerformClick();
 			Assert.Equal(new bool[] { true, false }, new bool[] { equipments[0].Checked, equipments[1].Checked });
 			Assert.Equal(5, Pendant.Count<TpsCtrlPicButtonEx>(guns));
+			Assert.Equal(5, pendant.Get<ArrayList>("_dispenseGun._buttons").Count);
 			Assert.Equal(new bool[] { true, true }, new bool[] { flow2[0].Visible, flow2[1].Visible });
 			Assert.Equal(new object[] { "Bead", 10.0 }, new object[] { f1.Title, f1.Value });
 			AssertButtons(pendant, "_dispenseGun._butGun1", "DPdigital_1_button_up.png", "_dispenseStatusSignals._btnError", "DPdigital_0_button_up.png");
