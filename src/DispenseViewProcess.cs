@@ -118,10 +118,14 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 				try
 				{
 					// InitializeComponent runs here as well as in the constructor, so controls and
-					// menu items are created again; the first ones are taken out of MainPanel so
-					// they do not cover the new ones.
-					MainPanel.Controls.Clear();
+					// menu items are created again; the first ones are disposed, which also takes
+					// them out of MainPanel so they do not cover the new ones.
+					MainMenu firstMenu = _mainMenu;
+					while (MainPanel.Controls.Count > 0)
+						MainPanel.Controls[0].Dispose();
 					InitializeComponent();
+					// Disposed only now, once the close item has moved to the new menu.
+					firstMenu.Dispose();
 					Subscribe();
 					DisplaySignals();
 					// Only the current equipment is activated in the controller; the handlers from

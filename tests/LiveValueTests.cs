@@ -159,6 +159,7 @@ public class LiveValueTests
 			pendant.Plant("doDispReady", 1);
 			Control flow = pendant.Get<Control>("_dispenseFlow");
 			Assert.NotSame(firstFlow, flow);
+			Assert.True(firstFlow.IsDisposed);
 			Assert.Same(flow, flow.Parent.GetChildAtPoint(new Point(flow.Left + 10, flow.Top + 10)));
 			AnalogMeter f1 = pendant.Get<AnalogMeter>("_dispenseFlow._voltMeterF1");
 			Assert.Equal(80.0, f1.Value);
