@@ -67,7 +67,7 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
             {
                 // Disposes every child of the group box, meters included; the group box itself is
                 // left to the base Dispose.
-                for (int i = 0; i < _groupBox.Controls.Count; i++)
+                for (int i = _groupBox.Controls.Count - 1; i >= 0; i--)
                 {
                     if (_groupBox.Controls[i] != null && _groupBox.Controls[i] != null)
                     {
@@ -210,7 +210,7 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
                 catch (Exception exc)
                 {
                     //Access denied
-                    if (exc.Message.LastIndexOf("0xc0048415") > 0)
+                    if (exc.Message.LastIndexOf("0xc0048415") >= 0)
                     {
                         // The keypad is added two parents up, so the message boxes anchor on that
                         // ancestor or the one above it.
@@ -246,7 +246,7 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
                 catch (Exception exc)
                 {
                     //Access denied
-                    if (exc.Message.LastIndexOf("0xc0048415") > 0)
+                    if (exc.Message.LastIndexOf("0xc0048415") >= 0)
                     {
                         GTPUMessageBox.Show(Parent.Parent, null, _tpsRm.GetString("VIEWUAS_TXT_ACCDENIEDMSG"), _tpsRm.GetString("VIEWFPSYS_TXT_UASVIEWLEVEL"), MessageBoxIcon.Error, MessageBoxButtons.OK);
                     }
@@ -258,7 +258,7 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
             }
             finally
             {
-                _numpad.Closed -= new EventHandler(Flow1_Numpad_Closed);
+                _numpad.Closed -= new EventHandler(Flow2_Numpad_Closed);
                 UnloadNumpad();
             }
         }

@@ -364,9 +364,8 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
             }
             catch (Exception ex)
             {
-                // The access-denied text is shown only when the code appears after position 0 of
-                // the message; at position 0 the generic error box is shown instead.
-                if (ex.Message.LastIndexOf("0xc0048415") > 0)
+                // The access-denied text is shown when the code appears anywhere in the message.
+                if (ex.Message.LastIndexOf("0xc0048415") >= 0)
                 {
                     // Parent.Parent must exist when the click happens, or this throws from inside
                     // the catch block.
@@ -406,7 +405,7 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
             }
             catch (Exception ex)
             {
-                if (ex.Message.LastIndexOf("0xc0048415") > 0)
+                if (ex.Message.LastIndexOf("0xc0048415") >= 0)
                 {
                     GTPUMessageBox.Show(base.Parent.Parent, null, _tpsRm.GetString("VIEWUAS_TXT_ACCDENIEDMSG"), _tpsRm.GetString("VIEWFPSYS_TXT_UASVIEWLEVEL"), MessageBoxIcon.Hand, MessageBoxButtons.OK);
                 }
@@ -438,7 +437,7 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
             }
             catch (Exception ex)
             {
-                if (ex.Message.LastIndexOf("0xc0048415") > 0)
+                if (ex.Message.LastIndexOf("0xc0048415") >= 0)
                 {
                     GTPUMessageBox.Show(base.Parent.Parent, null, _tpsRm.GetString("VIEWUAS_TXT_ACCDENIEDMSG"), _tpsRm.GetString("VIEWFPSYS_TXT_UASVIEWLEVEL"), MessageBoxIcon.Hand, MessageBoxButtons.OK);
                 }
