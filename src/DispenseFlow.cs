@@ -57,7 +57,7 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
             InitializeComponent();
             // The meters must exist before ShowFlowValues sets their titles and values, so this
             // call comes first.
-            PostitionVoltMeters();
+            PositionVoltMeters();
 			ShowFlowValues();
         }
 
@@ -263,7 +263,7 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
             }
         }
 
-        private void PostitionVoltMeters()
+        private void PositionVoltMeters()
         {
             _voltMeterF1 = new AnalogMeter();
             _voltMeterF2 = new AnalogMeter();

@@ -303,8 +303,8 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 			{
 				// gunNo is 1-based, so gun 1 maps to index 0. An index outside GunSignals throws
 				// and is reported by the unexpected-error box below.
-				GunSignal cmsi = (GunSignal)DispenseViewProcess.CurrentEquipment.GunSignals[gunNo-1];
-				cmsi.WriteToController(newVal);
+				GunSignal gunSignal = (GunSignal)DispenseViewProcess.CurrentEquipment.GunSignals[gunNo-1];
+				gunSignal.WriteToController(newVal);
 			}
 			catch(Exception ex)
 			{

@@ -44,7 +44,7 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
         {
             if (disposing)
             {
-                #region Dispose pReds
+                #region Dispose controls
                 // Only one of the buttons or picture boxes is in the group box at a time, so the
                 // base dispose never reaches the other set; every control is disposed here through
                 // the lists.
@@ -128,7 +128,7 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
             _active.Location = new Point(530, 27);
             #endregion
 
-            #region Status Button Reds
+            #region Status Buttons
             _btnError = new TpsCtrlPicButtonEx();
             _btnOverSpeed = new TpsCtrlPicButtonEx();
             _btnActive = new TpsCtrlPicButtonEx();

@@ -289,9 +289,9 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 						gunSignal.GunSignalChanged += new System.EventHandler(g_GunSignalChanged);
 					}
 
-					foreach (StatusSignal gunSignal in equipment.StatusSignals)
+					foreach (StatusSignal statusSignal in equipment.StatusSignals)
 					{
-						gunSignal.StatusSignalChanged += new System.EventHandler(s_StatusSignalChanged);
+						statusSignal.StatusSignalChanged += new System.EventHandler(s_StatusSignalChanged);
 					}
 					equipment.ActiveSignal.ActiveSignalChanged += new System.EventHandler(ActiveSignal_ActiveSignalChanged);
 				}
@@ -326,9 +326,9 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 					{
 						gunSignal.GunSignalChanged -= new System.EventHandler(g_GunSignalChanged);
 					}
-					foreach (StatusSignal gunSignal in equipment.StatusSignals)
+					foreach (StatusSignal statusSignal in equipment.StatusSignals)
 					{
-						gunSignal.StatusSignalChanged -= new System.EventHandler(s_StatusSignalChanged);
+						statusSignal.StatusSignalChanged -= new System.EventHandler(s_StatusSignalChanged);
 					}
 					equipment.ActiveSignal.ActiveSignalChanged -= new System.EventHandler(ActiveSignal_ActiveSignalChanged);
 				}
@@ -420,7 +420,7 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 			{
 				// Kept to skip controller resubscription when the unit already shown is clicked
 				// again.
-				int prevSlecetdEq = _selectedEq;
+				int prevSelectedEq = _selectedEq;
 				// Get the equipment name from the clicked menu item and display it in left top corner
 				if ((MenuItem)sender == _miEq1)
 				{
@@ -468,7 +468,7 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 				}
 
 				// Update the signal values of flow, meter and const group boxes
-				if (prevSlecetdEq != _selectedEq)
+				if (prevSelectedEq != _selectedEq)
 				{
 					// The old unit is deactivated before _curEquipment is replaced; swapping these
 					// would leave the previous unit's signals subscribed in the controller.
