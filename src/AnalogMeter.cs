@@ -180,10 +180,10 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
                // With the range 0..100 the scale is 0.916 degrees per unit, so a value of 50
                // points at 90 degrees, straight up. Equal min and max divide by zero here.
                double degree_per_unit = (stop_angle - start_angle) / (_maxLevel - _minLevel);
-               int x1 = Convert.ToInt32(length * Math.Cos(Convert.ToDouble(start_angle + ((level) * degree_per_unit)) * Math.PI / 180.0));
+               int x1 = Convert.ToInt32(length * Math.Cos((start_angle + ((level) * degree_per_unit)) * Math.PI / 180.0));
                // The cos and sin results are subtracted from the pivot below, which mirrors the
                // arc: the start angle lands at the upper left, the end at the upper right.
-               int y1 = Convert.ToInt32(length * Math.Sin(Convert.ToDouble(start_angle + ((level) * degree_per_unit)) * Math.PI / 180.0));
+               int y1 = Convert.ToInt32(length * Math.Sin((start_angle + ((level) * degree_per_unit)) * Math.PI / 180.0));
                int minx = Convert.ToInt32(_centerPoint.X*0.187);
                int miny = Convert.ToInt32(_centerPoint.Y*0.663);
                string_size = e.Graphics.MeasureString(_maxLevel.ToString(),_levelFont);

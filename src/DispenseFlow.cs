@@ -69,7 +69,7 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
                 // left to the base Dispose.
                 for (int i = _groupBox.Controls.Count - 1; i >= 0; i--)
                 {
-                    if (_groupBox.Controls[i] != null && _groupBox.Controls[i] != null)
+                    if (_groupBox.Controls[i] != null)
                     {
                         _groupBox.Controls[i].Dispose();
                     }

@@ -384,12 +384,11 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 				_dispenseStatusSignals.ShowStatusValues();
 				Invalidate();
 			}
-			catch (Exception exc)
+			catch (Exception)
 			{
 				// if not in AUTO mode, display error message
 				if (!_autoAppearance)
 				{
-					String strException = exc.Message;
 					GTPUMessageBox.Show(this, null,
 						_tpsRm.GetString("OPTGLD_MSGBOX_TXT_MODECHANGEERROR"),
 						_tpsRm.GetString("OPTGLD_MSGBOX_CAPTION_UNEXPECTED"),
@@ -422,7 +421,7 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 				// again.
 				int prevSelectedEq = _selectedEq;
 				// Get the equipment name from the clicked menu item and display it in left top corner
-				if ((MenuItem)sender == _miEq1)
+				if (sender == _miEq1)
 				{
 					_lblEquipmentValue.Text = _dispenseSystem.GetCustomizedEquipmentName(1);
 					_selectedEq = 1;
@@ -434,7 +433,7 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 					if (_miEq4 != null)
 						_miEq4.Checked = false;
 				}
-				else if ((MenuItem)sender == _miEq2)
+				else if (sender == _miEq2)
 				{
 					_lblEquipmentValue.Text = _dispenseSystem.GetCustomizedEquipmentName(2);
 					_selectedEq = 2;
@@ -447,7 +446,7 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 					if (_miEq4 != null)
 						_miEq4.Checked = false;
 				}
-				else if ((MenuItem)sender == _miEq3)
+				else if (sender == _miEq3)
 				{
 					_lblEquipmentValue.Text = _dispenseSystem.GetCustomizedEquipmentName(3);
 					_selectedEq = 3;
@@ -457,7 +456,7 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 					if (_miEq4 != null)
 						_miEq4.Checked = false;
 				}
-				else if ((MenuItem)sender == _miEq4)
+				else if (sender == _miEq4)
 				{
 					_lblEquipmentValue.Text = _dispenseSystem.GetCustomizedEquipmentName(4);
 					_selectedEq = 4;
@@ -498,9 +497,8 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 			}
 			catch (Exception exc)
 			{
-				String strException = exc.ToString();
 				GTPUMessageBox.Show(this, null,
-					String.Format(_tpsRm.GetString("OPTGLD_MSGBOX_TXT_EQUIPCHANGEERROR"), strException),
+					String.Format(_tpsRm.GetString("OPTGLD_MSGBOX_TXT_EQUIPCHANGEERROR"), exc.ToString()),
 					_tpsRm.GetString("OPTGLD_MSGBOX_CAPTION_UNEXPECTED"),
 					System.Windows.Forms.MessageBoxIcon.Error, MessageBoxButtons.OK);
 			}
@@ -515,11 +513,10 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 				// value.
 				Invoke(new EventHandler(_FlowSignalUpdate), new Object[] { sender, e });
 			}
-			catch (Exception exc)
+			catch (Exception)
 			{
 				// Failures in Invoke, e.g. after the form is disposed, are shown as a message box
 				// rather than left to escape the signal event.
-				String strException = exc.Message;
 				GTPUMessageBox.Show(this, null,
 					_tpsRm.GetString("OPTGLD_MSGBOX_TXT_FLOWSIGNALCHANGEERROR"),
 					_tpsRm.GetString("OPTGLD_MSGBOX_CAPTION_UNEXPECTED"),
@@ -543,9 +540,8 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 			{
 				Invoke(new EventHandler(_GunSignalUpdate), new Object[] { sender, e });
 			}
-			catch (Exception exc)
+			catch (Exception)
 			{
-				String strException = exc.Message;
 				GTPUMessageBox.Show(this, null,
 					_tpsRm.GetString("OPTGLD_MSGBOX_TXT_GUNSIGNALCHANGEERROR"),
 					_tpsRm.GetString("OPTGLD_MSGBOX_CAPTION_UNEXPECTED"),
@@ -568,9 +564,8 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 			{
 				Invoke(new EventHandler(_StatusSignalUpdate), new Object[] { sender, e });
 			}
-			catch (Exception exc)
+			catch (Exception)
 			{
-				String strException = exc.Message;
 				GTPUMessageBox.Show(this, null,
 					_tpsRm.GetString("OPTGLD_MSGBOX_TXT_STATUSSIGNALCHANGEERROR"),
 					_tpsRm.GetString("OPTGLD_MSGBOX_CAPTION_UNEXPECTED"),
@@ -594,9 +589,8 @@ namespace DRAVEVIO.Robotics.Processes.Dispense
 			{
 				Invoke(new EventHandler(_ActiveSignalUpdate), new Object[] { sender, e });
 			}
-			catch (Exception exc)
+			catch (Exception)
 			{
-				String strException = exc.Message;
 				// Active-signal errors reuse the status-signal error text.
 				GTPUMessageBox.Show(this, null,
 					_tpsRm.GetString("OPTGLD_MSGBOX_TXT_STATUSSIGNALCHANGEERROR"),
